@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using Portal.Controller;
-using Portal.Data;
 using Portal.Model;
-using Portal.Resx;
 using Portal.ViewModel;
-using Portal.View.Common;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
