@@ -26,8 +26,6 @@ namespace Portal.View.DetailView
                 Content = webView;
                 hasLoaded = true;
             }
-            webView.Navigated += OnNavigatedHandler;
-            webView.Navigating += OnNavigatingHandler;
 
             // Only iOS gets a toolbar Back item. Other platforms use the hardware back key handled
             // below.
@@ -60,6 +58,7 @@ namespace Portal.View.DetailView
 
         void OnNavigatedHandler(object sender, WebNavigatedEventArgs e)
         {
+            Menu.MasterDetail.lasturl = e.Url;
 
             if ((e.Url != portal))
             {
@@ -79,8 +78,6 @@ namespace Portal.View.DetailView
             // Marks the portal as loaded, so a later parameterless page will not load the sign-in
             // address.
             hasLoaded = true;
-            webView.Navigated += OnNavigatedHandler;
-            webView.Navigating += OnNavigatingHandler;
 
             if (Device.RuntimePlatform == "iOS")
             {

@@ -10,8 +10,8 @@ namespace Portal.View.Menu
     public partial class MasterDetail : MasterDetailPage
     {
         /// <summary>
-        /// Static, so the last address survives when the detail page is replaced; it stays null
-        /// until something assigns it.
+        /// Static, so the last address survives when the detail page is replaced; Portal records
+        /// each address its web view reaches.
         /// </summary>
         public static string lasturl { get; set; }
         public MasterDetail()
