@@ -53,7 +53,7 @@ namespace Portal.View.DetailView
             if (await App.CheckIfInternetAvailable())
             {
                 feedViewModel.url = LatestNewsUrl;
-                await feedViewModel.InitDataAsync().ConfigureAwait(false);
+                await feedViewModel.InitDataAsync();
                 TravelNewslistview.ItemsSource = feedViewModel.RssItems;
             }
             else 
