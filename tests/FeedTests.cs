@@ -95,6 +95,21 @@ namespace Portal.Tests
         }
 
         [Fact]
+        public void OfflineWithNoSavedCopyTheListIsEmpty()
+        {
+            using (var feeds = new Feeds())
+            using (var app = feeds.App(Feeds.Offline))
+            {
+                app.Type("menu 2");
+                app.WaitFor("page: Travel Alerts\n  list\n");
+                app.Type("");
+                app.WaitFor("page: Travel Alerts\n");
+
+                Assert.DoesNotContain("error:", app.Output);
+            }
+        }
+
+        [Fact]
         public void ConnectionWatchShowsTheLabelAndOneAlertWhileTheNetworkIsDown()
         {
             // The app runs in a network of its own whose one link the test takes down and up.
