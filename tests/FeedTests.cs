@@ -1,5 +1,5 @@
+using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
@@ -132,8 +132,7 @@ namespace Portal.Tests
 
         static void Network(Run app, string state)
         {
-            using (var ip = new Run(new System.Collections.Generic.Dictionary<string, string>(), "nsenter", "-t", app.Id.ToString(), "-n", "ip", "link", "set", "v1", state))
-                Thread.Sleep(500);
+            Process.Start("nsenter", new[] { "-t", app.Id.ToString(), "-n", "ip", "link", "set", "v1", state }).WaitForExit();
         }
     }
 }

@@ -166,7 +166,6 @@ namespace FormsPlatform
         static void Load(WebView view, string url)
         {
             ((IElementController)view).SetValueFromRenderer(WebView.SourceProperty, new UrlWebViewSource { Url = url });
-            ((IWebViewController)view).CanGoBack = History(view).Count > 0;
         }
 
         static string Address(WebView view)
@@ -210,9 +209,10 @@ namespace FormsPlatform
             Visit(text, page);
             foreach (var item in page.ToolbarItems)
                 text.AppendLine("  toolbar " + (page.ToolbarItems.IndexOf(item) + 1) + ": " + item.Text);
-            if (always || text.ToString() != screen)
-                Console.Write("----\n" + text);
+            var last = screen;
             screen = text.ToString();
+            if (always || screen != last)
+                Console.Write("----\n" + screen);
         }
 
         static void Visit(StringBuilder text, Element element)
