@@ -40,10 +40,10 @@ namespace Portal.Tests
             {
                 app.Type("menu 2");
                 app.WaitFor("page: Travel Alerts\n  loading: Loading");
-                Assert.Contains("list, pull to refresh\n    " + Alert, app.WaitFor(Alert));
+                Assert.Contains("page: Travel Alerts\n  list, pull to refresh\n    " + Alert, app.WaitFor(Alert));
                 app.Type("menu 3");
                 app.WaitFor("page: Travel News\n  loading: Loading");
-                Assert.Contains("list, pull to refresh\n    " + News, app.WaitFor(News));
+                Assert.Contains("page: Travel News\n  list, pull to refresh\n    " + News, app.WaitFor(News));
             }
         }
 

@@ -17,6 +17,7 @@ namespace FormsPlatform
         const string Help = "commands: menu N, tap N, refresh, back, link URL, toolbar N, size W H, quit";
         static readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
         static readonly ConditionalWeakTable<WebView, Stack<string>> history = new ConditionalWeakTable<WebView, Stack<string>>();
+        static readonly ConditionalWeakTable<VisualElement, object> watched = new ConditionalWeakTable<VisualElement, object>();
         static readonly object alerts = new object();
         static Thread uiThread;
         static Application app;
@@ -194,6 +195,7 @@ namespace FormsPlatform
             {
                 ((IPageController)shown)?.SendDisappearing();
                 shown = page;
+                Watch(page);
                 page.Layout(new Rectangle(Point.Zero, size));
                 ((IPageController)page).SendAppearing();
             }
@@ -213,6 +215,23 @@ namespace FormsPlatform
             screen = text.ToString();
             if (always || screen != last)
                 Console.Write("----\n" + screen);
+        }
+
+        /// <summary>
+        /// As a device's views do, the page's views refuse a change from any thread but the UI one.
+        /// </summary>
+        static void Watch(Page page)
+        {
+            foreach (var view in FindAll<VisualElement>(page))
+                if (!watched.TryGetValue(view, out _))
+                {
+                    watched.Add(view, null);
+                    view.PropertyChanged += (sender, e) =>
+                    {
+                        if (!IsUiThread)
+                            throw new InvalidOperationException(sender.GetType().Name + "." + e.PropertyName + " changed off the UI thread");
+                    };
+                }
         }
 
         static void Visit(StringBuilder text, Element element)
