@@ -48,7 +48,7 @@ namespace Portal.Tests
             {
                 app.WaitFor("toolbar 1: Back");
                 app.Type("link " + Link);
-                app.Type("back");
+                app.WaitFor("page: \n  web: " + Link);
                 app.Type("back");
                 app.WaitFor("page: Portal\n  web: " + Link);
                 app.Type("toolbar 1");
@@ -83,7 +83,7 @@ namespace Portal.Tests
             {
                 app.WaitFor(SignIn);
                 app.Type("link " + Link);
-                app.Type("back");
+                app.WaitFor("page: \n  web: " + Link);
                 app.Type("back");
                 app.WaitFor("page: Portal\n  web: " + Link);
                 app.Type("back");

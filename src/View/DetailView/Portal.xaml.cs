@@ -59,12 +59,6 @@ namespace Portal.View.DetailView
         void OnNavigatedHandler(object sender, WebNavigatedEventArgs e)
         {
             Menu.MasterDetail.lasturl = e.Url;
-
-            if ((e.Url != portal))
-            {
-                var article = new Article(e.Url);
-                Navigation.PushAsync(article);
-            }
         }
 
         public Portal(string url)
