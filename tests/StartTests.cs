@@ -66,10 +66,14 @@ namespace Portal.Tests
             using (var app = feeds.App(Feeds.Online))
             {
                 app.WaitFor(SignIn);
+                app.Type("menu 2");
+                app.Type("menu 1");
+                app.WaitFor("page: Portal\n  " + SignIn);
                 app.Type("link " + Link);
                 app.WaitFor("page: \n  web: " + Link);
                 app.Type("menu 2");
                 app.Type("menu 1");
+                app.Type("back");
 
                 app.WaitFor("page: Portal\n  web: " + Link);
             }

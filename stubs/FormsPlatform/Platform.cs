@@ -137,18 +137,13 @@ namespace FormsPlatform
         }
 
         /// <summary>
-        /// The shown web view goes to url, raising Navigating then Navigated as a web view does.
+        /// The shown web view follows a link to url; back returns to the address it leaves.
         /// </summary>
         static void Go(WebView view, string url)
         {
-            var controller = (IWebViewController)view;
-            var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, view.Source, url);
-            controller.SendNavigating(navigating);
-            if (navigating.Cancel)
-                return;
-            History(view).Push(Address(view));
-            Load(view, url);
-            controller.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, view.Source, url, WebNavigationResult.Success));
+            var from = Address(view);
+            if (Load(view, url, WebNavigationEvent.NewPage))
+                History(view).Push(from);
         }
 
         static Stack<string> History(WebView view)
@@ -158,15 +153,26 @@ namespace FormsPlatform
                 ((IWebViewController)key).GoBackRequested += (sender, e) =>
                 {
                     if (History(key).Count > 0)
-                        Load(key, History(key).Pop());
+                        Load(key, History(key).Pop(), WebNavigationEvent.Back);
                 };
                 return new Stack<string>();
             });
         }
 
-        static void Load(WebView view, string url)
+        /// <summary>
+        /// Loads url, raising Navigating then, unless cancelled, Navigated, as a device's web view
+        /// does for every page it loads.
+        /// </summary>
+        static bool Load(WebView view, string url, WebNavigationEvent how)
         {
+            var controller = (IWebViewController)view;
+            var navigating = new WebNavigatingEventArgs(how, view.Source, url);
+            controller.SendNavigating(navigating);
+            if (navigating.Cancel)
+                return false;
             ((IElementController)view).SetValueFromRenderer(WebView.SourceProperty, new UrlWebViewSource { Url = url });
+            controller.SendNavigated(new WebNavigatedEventArgs(how, view.Source, url, WebNavigationResult.Success));
+            return true;
         }
 
         static string Address(WebView view)
@@ -191,13 +197,14 @@ namespace FormsPlatform
         static void Draw(bool always)
         {
             var page = Shown(app.MainPage);
-            if (page != shown)
+            while (page != shown)
             {
                 ((IPageController)shown)?.SendDisappearing();
                 shown = page;
-                Watch(page);
                 page.Layout(new Rectangle(Point.Zero, size));
                 ((IPageController)page).SendAppearing();
+                Watch(page);
+                page = Shown(app.MainPage);
             }
             var text = new StringBuilder();
             if (app.MainPage is MasterDetailPage menu)
@@ -218,7 +225,8 @@ namespace FormsPlatform
         }
 
         /// <summary>
-        /// As a device's views do, the page's views refuse a change from any thread but the UI one.
+        /// As a device's views do, the page's views refuse a change from any thread but the UI one,
+        /// and a web view loads its address when it first shows.
         /// </summary>
         static void Watch(Page page)
         {
@@ -231,6 +239,8 @@ namespace FormsPlatform
                         if (!IsUiThread)
                             throw new InvalidOperationException(sender.GetType().Name + "." + e.PropertyName + " changed off the UI thread");
                     };
+                    if (view is WebView web && Address(web) != null)
+                        Load(web, Address(web), WebNavigationEvent.NewPage);
                 }
         }
 
