@@ -38,11 +38,17 @@ namespace Portal.Tests
             using (var feeds = new Feeds())
             using (var app = feeds.App(Feeds.Online))
             {
+                // The stand-in service is held while a page loads, so no answer can come before
+                // the screen with the indicator shows.
+                Signal(feeds.Server, "STOP");
                 app.Type("menu 2");
                 app.WaitFor("page: Travel Alerts\n  loading: Loading");
+                Signal(feeds.Server, "CONT");
                 Assert.Contains("page: Travel Alerts\n  list, pull to refresh\n    " + Alert, app.WaitFor(Alert));
+                Signal(feeds.Server, "STOP");
                 app.Type("menu 3");
                 app.WaitFor("page: Travel News\n  loading: Loading");
+                Signal(feeds.Server, "CONT");
                 Assert.Contains("page: Travel News\n  list, pull to refresh\n    " + News, app.WaitFor(News));
             }
         }
@@ -128,6 +134,11 @@ namespace Portal.Tests
 
                 Assert.Single(Regex.Matches(app.Output, "alert:"));
             }
+        }
+
+        static void Signal(Run program, string signal)
+        {
+            Process.Start("sh", new[] { "-c", "kill -" + signal + " " + program.Id }).WaitForExit();
         }
 
         static void Network(Run app, string state)

@@ -90,7 +90,7 @@ namespace Portal.Tests
         public static readonly string[] Offline = { "unshare", "-n" };
         public readonly string Folder = Directory.CreateTempSubdirectory().FullName;
         public readonly string Data = Directory.CreateTempSubdirectory().FullName;
-        readonly Run server;
+        public readonly Run Server;
         readonly string url;
 
         public Feeds()
@@ -101,8 +101,8 @@ namespace Portal.Tests
             free.Start();
             var port = ((IPEndPoint)free.LocalEndpoint).Port.ToString();
             free.Stop();
-            server = new Run(new Dictionary<string, string>(), "dotnet", Path.Combine(AppContext.BaseDirectory, "Rss2Json.dll"), port, Folder);
-            server.WaitFor("rss2json stand-in on");
+            Server = new Run(new Dictionary<string, string>(), "dotnet", Path.Combine(AppContext.BaseDirectory, "Rss2Json.dll"), port, Folder);
+            Server.WaitFor("rss2json stand-in on");
             url = "http://127.0.0.1:" + port + "/v1/api.json";
         }
 
@@ -118,7 +118,7 @@ namespace Portal.Tests
 
         public void Dispose()
         {
-            server.Dispose();
+            Server.Dispose();
         }
     }
 }
