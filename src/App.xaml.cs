@@ -65,31 +65,26 @@ namespace Portal
             {
                 var nativeService = DependencyService.Get<INativeService>();
 
-                StringBuilder str = new StringBuilder(JsonUrl);
+                string travelAlertUrl = new StringBuilder(JsonUrl).Append(TravelAlertXml).ToString();
 
-                string url_ = str.Append(TravelAlertXml).ToString();
-
-                var rssItems = await FetchData(url_).ConfigureAwait(false);
+                var travelAlertItems = await FetchData(travelAlertUrl).ConfigureAwait(false);
 
 
                 // Alerts are saved before the news request starts, so the two fetches run one
                 // after the other.
-                nativeService.SaveText("TravelAlerts.txt", rssItems);
+                nativeService.SaveText("TravelAlerts.txt", travelAlertItems);
 
-                StringBuilder str2 = new StringBuilder(JsonUrl);
-
-                string url2_ = str2.Append(LatestNewsXml).ToString();
-                var rssItems2 = await FetchData(url2_).ConfigureAwait(false);
-                nativeService.SaveText("TravelNews.txt", rssItems2);
+                string latestNewsUrl = new StringBuilder(JsonUrl).Append(LatestNewsXml).ToString();
+                var latestNewsItems = await FetchData(latestNewsUrl).ConfigureAwait(false);
+                nativeService.SaveText("TravelNews.txt", latestNewsItems);
             });
         }
 
         public async Task<List<RssItem>> FetchData(string url)
         {
-            var rsslist = new RssFeedViewModel(url);
-            await rsslist.InitDataAsync().ConfigureAwait(false);
-            var rssitems = rsslist.Items;
-            return rssitems;
+            var feedViewModel = new RssFeedViewModel(url);
+            await feedViewModel.InitDataAsync().ConfigureAwait(false);
+            return feedViewModel.Items;
         }
 
         public static void checkInternetConnection(Label label, Page page)
@@ -104,12 +99,8 @@ namespace Portal
             if (timer == null)
             {
                 //need a timer to check if there is a connection or not
-                Controller.TimerCallback callback = new Controller.TimerCallback((stateObj) => {
-
-                    checkInternetOverTime();
-                });
                 // The first tick comes after 10 ms, then one every 5000 ms.
-                timer = new Timer(callback
+                timer = new Timer((stateObj) => checkInternetOverTime()
                           , null
                           , 10
                           , (int)TimeSpan.FromSeconds(5).TotalMilliseconds);
