@@ -23,7 +23,7 @@ namespace Portal.View.DetailView
         /// Built once when the type loads: the feed address is appended to the JSON service query,
         /// so the service receives the feed as its rss_url parameter.
         /// </summary>
-        public static string TravelAlertUrl = (strBuilder.Append(TravelAlertXml)).ToString();
+        public static string TravelAlertUrl = strBuilder.Append(TravelAlertXml).ToString();
         RssFeedViewModel feedViewModel = new RssFeedViewModel(TravelAlertUrl);
         INativeService Nativeservice = DependencyService.Get<INativeService>();
 
@@ -45,8 +45,7 @@ namespace Portal.View.DetailView
             // Shown before the first await so the indicator covers both the connectivity check and
             // the load.
             Show();
-            bool IsInternetAvailable = await App.CheckIfInternetAvailable();
-            if (IsInternetAvailable)
+            if (await App.CheckIfInternetAvailable())
             {
                 feedViewModel.url = TravelAlertUrl;
                await feedViewModel.InitDataAsync();
@@ -58,11 +57,7 @@ namespace Portal.View.DetailView
                 // The cached list cannot be fetched again while offline, so pull-to-refresh is
                 // turned off.
                 TravelAlertslistview.IsPullToRefreshEnabled = false;
-                // A stored object that is not a List<RssItem> casts to null, and a null
-                // ItemsSource simply leaves the list empty.
-                List<RssItem> rssItems = Nativeservice.LoadText("TravelAlerts.txt") as List<RssItem>;
-                TravelAlertslistview.ItemsSource = rssItems;
-                rssItems = null;
+                TravelAlertslistview.ItemsSource = Nativeservice.LoadText("TravelAlerts.txt");
             }
             //Close show ActivityIndicator from BasePage
             Hide();
@@ -77,7 +72,7 @@ namespace Portal.View.DetailView
             // ignores.
             if (item != null)
             {
-                var article = new Article((item as RssItem).link); //Sends the url of the Rssfeed item to the Article page
+                var article = new Article(item.link); //Sends the url of the Rssfeed item to the Article page
                 Navigation.PushAsync(article);  //Go to Article page
             }
         }

@@ -49,7 +49,6 @@ namespace Portal.View.DetailView
         {
             base.OnAppearing();
             Show();
-            List<RssItem> TravelNewsList = new List<RssItem>();
             if (await App.CheckIfInternetAvailable())
             {
                 feedViewModel.url = LatestNewsUrl;
@@ -61,8 +60,7 @@ namespace Portal.View.DetailView
                 // Offline, the list shows the locally saved items rather than the view model's, so
                 // pull-to-refresh is turned off.
                 TravelNewslistview.IsPullToRefreshEnabled = false;
-                TravelNewsList = Nativeservice.LoadText("TravelNews.txt");
-                TravelNewslistview.ItemsSource = TravelNewsList;
+                TravelNewslistview.ItemsSource = Nativeservice.LoadText("TravelNews.txt");
             }          
             Hide();
         }
