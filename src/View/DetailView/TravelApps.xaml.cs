@@ -64,21 +64,21 @@ namespace Portal.View.DetailView
 		}
 
 		void OnSelection (object sender, SelectedItemChangedEventArgs e){
-			var appmn = e.SelectedItem as AppMenuItem;
-			if (appmn != null) {
+			var item = e.SelectedItem as AppMenuItem;
+			if (item != null) {
 				((ListView)sender).SelectedItem = null;
 				// Dispatch is on the display title, so a title changed in SetItems must be changed
 				// here too or the row does nothing.
-				switch (appmn.Title) {
+				switch (item.Title) {
 				case "Portal":
 
 					Portal_clicked ();
 					break;
 				case "Tripcase":
-					LaunchApp(appmn.iOSURL, appmn.androidURL);
+					LaunchApp(item.iOSURL, item.androidURL);
 					break;
 				case "Trippay":
-					LaunchApp (appmn.iOSURL, appmn.androidURL);
+					LaunchApp (item.iOSURL, item.androidURL);
 					break;
 				}
 			}
